@@ -1,0 +1,76 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// Same as the gun turret but with radius 8, a 0.5-second cooldown and 20 damage per shot.
+/// </summary>
+public class TurretMissile : MonoBehaviour {
+    public GameObject Bullet;
+    public GameObject Tip;
+
+    private List<GameObject> _bullets;
+    private float _gunDamage = 20.0f;
+
+    private float _distroyTimer = 15.0f; // 15 seconds
+
+    private float _gunCooldownTimer;
+    private float _gunCooldown = 0.5f;
+
+    private Collider2D[] _hitColliders;
+    private GameObject _enemy;
+
+    private Animator _animator;
+
+    void Start () {
+        _bullets = new List<GameObject>();
+    }
+	
+	void Update () {
+        if (_animator == null) {
+            _animator = gameObject.GetComponent<Animator>();
+        }
+
+        if (GameModel.Instance.isGamePaused) {
+            return;
+        }
+
+        if (_gunCooldownTimer > 0) {
+            _gunCooldownTimer -= Time.deltaTime;
+        } else {
+            _gunCooldownTimer = _gunCooldown;
+            // The target stays locked until it is destroyed, even outside the 8-unit radius.
+            if (_enemy == null) {
+                _hitColliders = Physics2D.OverlapCircleAll(gameObject.transform.position, 8.0f, 1 << LayerMask.NameToLayer("Enemy"));
+                if (_hitColliders.Length > 0) {
+                    // Takes the first collider found, not necessarily the nearest.
+                    _enemy = _hitColliders[0].gameObject;
+                }
+                _hitColliders = null;
+            }
+            if (_enemy != null) {
+                Vector3 dir = _enemy.transform.position - transform.position;
+                // Rotates so the turret's local x axis points at the target.
+                float angle = Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg;
+                transform.rotation = Quaternion.AngleAxis(angle, Vector3.forward);
+                _animator.SetTrigger("fire");
+                AudioModel.Instance.PlayEffectByName("Missle_Launch");
+                // Shoot at enemy
+                _bullets.Add(Instantiate(Bullet, Tip.transform.position, Tip.transform.rotation) as GameObject);
+                // The newly added missile is the last list entry; damage 20, speed-like value 12.
+                _bullets[_bullets.Count - 1].GetComponent<Bullet>().SetSpecs(_gunDamage, 12.0f, false);
+            }
+        }
+        // With no target the turret spins 3 degrees per frame, so spin speed depends on frame
+        // rate.
+        if (_enemy == null) {
+            transform.Rotate(Vector3.forward * 3);
+        }
+        // Lifetime only counts down while unpaused.
+        if (_distroyTimer > 0) {
+            _distroyTimer -= Time.deltaTime;
+        } else {
+            AudioModel.Instance.PlayEffectByName("Expiration");
+            Destroy(gameObject);
+        }
+	}
+}
