@@ -239,7 +239,7 @@ public class Jobs {
 	[Fact]
 	public void ABaseSellsOneTurretForItsCostAndExplodesWhenItExpires () {
 		Play.StartGame ();
-		GameObject pad = Play.All ("Turret(Clone)").OrderBy (b => b.transform.position.magnitude).First ();
+		GameObject pad = Play.All ("Turret(Clone)").OrderBy (b => Vector3.Distance (b.transform.position, Vector3.zero)).First ();
 		TurretSelection shop = Play.Get<TurretSelection> ("TurretSelection");
 		Play.Tap (pad.transform.position);
 		Assert.True (pad.GetComponent<Animator> ().GetBool ("isOpen"));

@@ -17,10 +17,7 @@ namespace UnityEngine {
 	public class Renderer : Component {
 		Material _material;
 
-		public Material material {
-			get { return _material ?? (_material = new Material ()); }
-			set { _material = value; }
-		}
+		public Material material { get { return _material ?? (_material = new Material ()); } }
 
 		/// <summary>Each copy has its own material.</summary>
 		internal override Component Copy () {

@@ -17,21 +17,18 @@ namespace UnityEngine {
 
 		public static implicit operator Vector3 (Vector2 v) { return new Vector3 (v.x, v.y, 0f); }
 		public static implicit operator Vector2 (Vector3 v) { return new Vector2 (v.x, v.y); }
-
-		public override string ToString () { return "(" + x.ToString ("0.##") + ", " + y.ToString ("0.##") + ")"; }
 	}
 
 	public struct Vector3 {
 		public float x, y, z;
 
 		public Vector3 (float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3 (float x, float y) : this (x, y, 0f) { }
 
 		public static Vector3 zero { get { return new Vector3 (0f, 0f, 0f); } }
 		public static Vector3 forward { get { return new Vector3 (0f, 0f, 1f); } }
 		public static Vector3 down { get { return new Vector3 (0f, -1f, 0f); } }
 
-		public float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
+		internal float magnitude { get { return (float)Math.Sqrt (x * x + y * y + z * z); } }
 
 		/// <summary>A zero vector stays zero.</summary>
 		public Vector3 normalized {
@@ -56,20 +53,17 @@ namespace UnityEngine {
 
 		public static Vector3 operator + (Vector3 a, Vector3 b) { return new Vector3 (a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator - (Vector3 a, Vector3 b) { return new Vector3 (a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator - (Vector3 a) { return new Vector3 (-a.x, -a.y, -a.z); }
 		public static Vector3 operator * (Vector3 a, float d) { return new Vector3 (a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator * (float d, Vector3 a) { return a * d; }
 		public static Vector3 operator / (Vector3 a, float d) { return new Vector3 (a.x / d, a.y / d, a.z / d); }
 
 		internal static Vector3 Scale (Vector3 a, Vector3 b) { return new Vector3 (a.x * b.x, a.y * b.y, a.z * b.z); }
-
-		public override string ToString () { return "(" + x.ToString ("0.##") + ", " + y.ToString ("0.##") + ", " + z.ToString ("0.##") + ")"; }
 	}
 
 	public struct Quaternion {
 		public float x, y, z, w;
 
-		public Quaternion (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
+		internal Quaternion (float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
 
 		public static Quaternion identity { get { return new Quaternion (0f, 0f, 0f, 1f); } }
 
@@ -114,7 +108,7 @@ namespace UnityEngine {
 
 	public static class Mathf {
 		public const float Rad2Deg = (float)(180.0 / Math.PI);
-		public const float Deg2Rad = (float)(Math.PI / 180.0);
+		internal const float Deg2Rad = (float)(Math.PI / 180.0);
 
 		public static float Atan2 (float y, float x) { return (float)Math.Atan2 (y, x); }
 		public static float Floor (float f) { return (float)Math.Floor (f); }

@@ -38,8 +38,6 @@ namespace UnityEngine {
 			copy.transform.rotation = rotation;
 			return copy;
 		}
-
-		public override string ToString () { return name; }
 	}
 
 	public class GameObject : Object {
@@ -104,8 +102,8 @@ namespace UnityEngine {
 
 		public GameObject gameObject { get; internal set; }
 		public Transform transform { get { return gameObject.transform; } }
-		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
-		public override string name { get { return gameObject.name; } set { gameObject.name = value; } }
+		public string tag { get { return gameObject.tag; } }
+		public override string name { get { return gameObject.name; } }
 
 		public T GetComponent<T> () { return gameObject.GetComponent<T> (); }
 
