@@ -200,8 +200,9 @@ public static class Levels {
 		level.Turret.tag = "TurretBase";
 		level.Turret.AddComponent<Animator> ();
 		Circle (level.Turret, 1.2f);
-		level.Turret.AddComponent<TurretBase> ().Explosion = Prefab ("Explosion");
-		level.Turret.GetComponent<TurretBase> ().Explosion.AddComponent<explosion> ();
+		GameObject blast = Prefab ("Explosion");
+		blast.AddComponent<explosion> ();
+		level.Turret.AddComponent<TurretBase> ().Explosion = blast;
 	}
 
 	/// <summary>The wave manager with its spawn points, texts and the nine enemy prefabs.</summary>

@@ -185,11 +185,10 @@ public class Rules {
 		player.AddComponent<Animator> ();
 		WeaponSystem weapons = player.AddComponent<WeaponSystem> ();
 		weapons.Bullet = bullet;
-		foreach (string part in new[] { "leftTip", "rightTip", "DamageBonus" }) {
-			GameObject o = new GameObject (part);
-			o.transform.parent = player.transform;
-			typeof (WeaponSystem).GetField (part).SetValue (weapons, o);
-		}
+		weapons.leftTip = new GameObject ("leftTip");
+		weapons.rightTip = new GameObject ("rightTip");
+		weapons.DamageBonus = new GameObject ("DamageBonus");
+		weapons.leftTip.transform.parent = weapons.rightTip.transform.parent = weapons.DamageBonus.transform.parent = player.transform;
 		weapons.rightTip.transform.localPosition = new Vector3 (-0.5f, -1.85f, 0f);
 		GameModel.Instance.isGamePaused = false;
 		Host.Frame (Play.Step);
@@ -240,6 +239,7 @@ public class Rules {
 		Assert.Equal (7, Bullets ());
 		Assert.Equal (3, GameModel.Instance.shotgunAmmo);
 		Play.Wait (3f);
+		// Each pull takes a round from the spare count too, after the reload emptied it.
 		Assert.Equal (-3, GameModel.Instance.shotgunAmmo);
 		Assert.Equal (3, GameModel.Instance.gunModel);
 		Play.Wait (0.5f);
