@@ -287,21 +287,21 @@ public static class Levels {
 	}
 
 	static GameObject Enemy<T> (string name) where T : EnemyAI {
-		GameObject o = Prefab (name);
-		o.tag = "Enemy";
-		o.layer = LayerMask.NameToLayer ("Enemy");
-		Circle (o, 0.8f);
+		GameObject o = Foe<T> (Prefab (name), 0.8f);
 		o.AddComponent<Rigidbody2D> ();
-		o.AddComponent<Animator> ();
-		o.AddComponent<T> ();
 		return o;
 	}
 
 	static GameObject Boss<T> (Transform root, string name, float y, float radius) where T : EnemyAI {
 		GameObject o = Make (name, root, 0f, y, 0f);
+		Art (o, name.ToLower ());
+		return Foe<T> (o, radius);
+	}
+
+	/// <summary>What every enemy has: tag and layer "Enemy", a collider, an Animator and its script.</summary>
+	static GameObject Foe<T> (GameObject o, float radius) where T : EnemyAI {
 		o.tag = "Enemy";
 		o.layer = LayerMask.NameToLayer ("Enemy");
-		Art (o, name.ToLower ());
 		Circle (o, radius);
 		o.AddComponent<Animator> ();
 		o.AddComponent<T> ();

@@ -67,15 +67,15 @@ static class Program {
 			SpriteRenderer sprite = o.GetComponent<SpriteRenderer> ();
 			TextMesh text = o.GetComponent<TextMesh> ();
 			bool shown = renderer != null && renderer.material.color.a > 0f;
-			bool drawn = shown && ((sprite != null && sprite.sprite != null) || (text != null && text.text.Trim () != ""));
+			bool hasSprite = shown && sprite != null && sprite.sprite != null, hasText = shown && text != null && text.text.Trim () != "";
 			Vector2 p = Levels.ToScreen (o.transform.position);
-			if ((!drawn && o.GetComponent<Collider2D> () == null) || o.transform.position.z <= camera.transform.position.z
+			if ((!hasSprite && !hasText && o.GetComponent<Collider2D> () == null) || o.transform.position.z <= camera.transform.position.z
 				|| p.x < 0f || p.y < 0f || p.x > UnityEngine.Screen.width || p.y > UnityEngine.Screen.height) {
 				continue;
 			}
 			Console.WriteLine (o.name + " (" + Math.Round (p.x) + ", " + Math.Round (p.y) + ")"
-				+ (shown && sprite != null && sprite.sprite != null ? " [" + sprite.sprite.name + "]" : "")
-				+ (shown && text != null && text.text.Trim () != "" ? " \"" + text.text + "\"" : ""));
+				+ (hasSprite ? " [" + sprite.sprite.name + "]" : "")
+				+ (hasText ? " \"" + text.text + "\"" : ""));
 		}
 	}
 }

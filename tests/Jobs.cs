@@ -98,8 +98,7 @@ public class Jobs {
 	[Fact]
 	public void TheLeftStickMovesThePlayerAndCameraAndTheRightStickAimsAndFires () {
 		Play.StartGame ();
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 400f, 500f);
+		Play.Drag (1, 300f, 500f, 400f, 500f);
 		Play.Wait (1f);
 		Vector3 player = Play.Find ("Player").transform.position;
 		Assert.Equal (5f, player.x, 0);
@@ -108,8 +107,7 @@ public class Jobs {
 		Play.Wait (0.5f);
 		Assert.Equal (player.x, Play.Find ("Player").transform.position.x, 1);
 
-		Play.Touch (2, TouchPhase.Began, 1500f, 500f);
-		Play.Touch (2, TouchPhase.Moved, 1600f, 500f);
+		Play.Drag (2, 1500f, 500f, 1600f, 500f);
 		Play.Wait (0.2f);
 		Assert.True (Play.Get<WeaponSystem> ("Player").isFiring);
 		Assert.All (Play.All ("Bullet(Clone)"), b => Assert.True (b.transform.position.x > Play.Find ("Player").transform.position.x));
@@ -122,8 +120,7 @@ public class Jobs {
 	public void BulletsHurtEnemiesAndEnemyBulletsHurtThePlayer () {
 		Play.StartGame ();
 		EnemyAI sludge = Play.Spawn (0, new Vector3 (0f, -12f, -1f));
-		Play.Touch (2, TouchPhase.Began, 1500f, 500f);
-		Play.Touch (2, TouchPhase.Moved, 1500f, 400f);
+		Play.Drag (2, 1500f, 500f, 1500f, 400f);
 		Play.Wait (1f);
 		Assert.Equal (0.5f, sludge.GetHealthPercent ());
 		Play.Wait (0.3f);
@@ -152,13 +149,11 @@ public class Jobs {
 		Play.Wait (0.1f);
 		Assert.NotNull (Play.Find ("DamageBonus"));
 		EnemyAI sludge = Play.Spawn (0, new Vector3 (0f, -12f, -1f));
-		Play.Touch (2, TouchPhase.Began, 1500f, 500f);
-		Play.Touch (2, TouchPhase.Moved, 1500f, 400f);
+		Play.Drag (2, 1500f, 500f, 1500f, 400f);
 		Play.Wait (1f);
 		Assert.True (sludge == null);
 		Play.Touch (2, TouchPhase.Ended, 1500f, 400f);
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 400f, 500f);
+		Play.Drag (1, 300f, 500f, 400f, 500f);
 		float x = Play.Find ("Player").transform.position.x;
 		Play.Wait (1f);
 		Assert.Equal (8f, Play.Find ("Player").transform.position.x - x, 1);
@@ -376,8 +371,7 @@ public class Jobs {
 		Play.Wait (0.05f);
 		Assert.Equal (died, Play.All ("Volt(Clone)").Single ().transform.position);
 		Assert.Equal (10, GameModel.Instance.volts);
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 300f, 400f);
+		Play.Drag (1, 300f, 500f, 300f, 400f);
 		Play.Wait (1.2f);
 		Assert.Empty (Play.All ("Volt(Clone)"));
 		Assert.Equal (11, GameModel.Instance.volts);
@@ -394,8 +388,7 @@ public class Jobs {
 		}
 		string[] pickups = Host.ActiveObjects ().Select (o => o.name).Where (n => n.EndsWith ("(Clone)") && !n.StartsWith ("Volt") && !n.StartsWith ("Turret") && !n.StartsWith ("Rock") && !n.StartsWith ("Boulder")).ToArray ();
 		Assert.NotEmpty (pickups);
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 400f, 500f);
+		Play.Drag (1, 300f, 500f, 400f, 500f);
 		Play.Wait (1.8f);
 		Assert.Equal (22, GameModel.Instance.volts);
 		Assert.All (pickups, name => Assert.Empty (Play.All (name)));
@@ -438,8 +431,7 @@ public class Jobs {
 		EnemyAI antlion = Play.Spawn (7, new Vector3 (10f, 0f, -0.1f));
 		Play.Wait (1f);
 		Assert.False (antlion.gameObject.activeSelf);
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 400f, 500f);
+		Play.Drag (1, 300f, 500f, 400f, 500f);
 		Play.Wait (0.9f);
 		Play.Touch (1, TouchPhase.Ended, 400f, 500f);
 		Play.Wait (1f);
@@ -463,16 +455,14 @@ public class Jobs {
 		Play.Wait (5.1f);
 		KillAll ();
 		EnemyAI bunyip = Play.Spawn (8, new Vector3 (0f, -22.3f, -2.2f));
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 300f, 400f);
+		Play.Drag (1, 300f, 500f, 300f, 400f);
 		Play.Wait (1.2f);
 		Play.Touch (1, TouchPhase.Ended, 300f, 400f);
 		Play.Wait (15f);
 		Assert.Equal (3, Play.Segments ("EmptyHealth"));
 		Assert.Equal (-27.3f, bunyip.transform.position.y, 3);
 
-		Play.Touch (1, TouchPhase.Began, 300f, 500f);
-		Play.Touch (1, TouchPhase.Moved, 300f, 400f);
+		Play.Drag (1, 300f, 500f, 300f, 400f);
 		Play.Wait (2f);
 		Play.Touch (1, TouchPhase.Ended, 300f, 400f);
 		Play.Wait (3f);

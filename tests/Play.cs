@@ -75,6 +75,12 @@ static class Play {
 		}
 	}
 
+	/// <summary>A finger put down at one pixel and moved to another, where it stays down.</summary>
+	public static void Drag (int finger, float x, float y, float toX, float toY) {
+		Touch (finger, TouchPhase.Began, x, y);
+		Touch (finger, TouchPhase.Moved, toX, toY);
+	}
+
 	public static GameObject Find (string name) { return GameObject.Find (name); }
 
 	public static T Get<T> (string name) { return Find (name).GetComponent<T> (); }
