@@ -17,13 +17,15 @@ public class AudioModel : MonoBehaviour
 
     private static List<ClipInfo> _activeAudio = new List<ClipInfo>();
     private static List<ClipInfo> _activeMusic = new List<ClipInfo>();
+    // While set, a one-shot that is not playing was paused, not finished, and stays tracked.
+    private static bool _fxPaused, _musicPaused;
 
     //singleton
-    public AudioModel()
+    void Awake()
     {
         // A second instance logs a message and returns, leaving the first one in _instance.
         // Nothing is destroyed here.
-        if (_instance != null)
+        if (_instance != null && _instance != this)
         {
             Debug.Log("Cannot have two instances of AudioModel. Self destruction in 3...2...1...");
             return;
@@ -36,10 +38,10 @@ public class AudioModel : MonoBehaviour
         { musicVolume = .6f; }
         if (PlayerPrefs.GetFloat("fxVolume").ToString() == "0")
         { fxVolume = .6f; }
-        // Both volumes are then set to 0.6 unconditionally, and both setters write that value back
-        // to PlayerPrefs.
-        musicVolume = 0.6f;
-        fxVolume = 0.6f;
+        // Both volumes are then loaded from PlayerPrefs, which hold either the player's stored
+        // setting or that default.
+        musicVolume = PlayerPrefs.GetFloat("musicVolume");
+        fxVolume = PlayerPrefs.GetFloat("fxVolume");
 
         updateMusicVolume();
         updateFXVolume();
@@ -782,7 +784,7 @@ public class AudioModel : MonoBehaviour
             }
             catch
             {
-                Debug.Log("Error trying to stop audio source " + _activeMusic[i].source.name);
+                Debug.Log("Error trying to stop audio source " + i);
             }
         }
         updateActiveAudio();
@@ -812,7 +814,7 @@ public class AudioModel : MonoBehaviour
             }
             catch
             {
-                Debug.Log("Error trying to stop audio source " + _activeAudio[i].source.name);
+                Debug.Log("Error trying to stop audio source " + i);
             }
         }
         updateActiveAudio();
@@ -837,6 +839,7 @@ public class AudioModel : MonoBehaviour
                 Debug.Log("AudioModel.pauseFX failed");
             }
         }
+        _fxPaused = true;
     }
     public void unpauseFX()
     {
@@ -859,6 +862,7 @@ public class AudioModel : MonoBehaviour
                 Debug.Log("AudioModel.unpauseFX failed");
             }
         }
+        _fxPaused = false;
     }
     public void pauseMusic()
     {
@@ -876,6 +880,7 @@ public class AudioModel : MonoBehaviour
                 Debug.Log("AudioModel.pauseMusic failed");
             }
         }
+        _musicPaused = true;
     }
     public void unpauseMusic()
     {
@@ -896,6 +901,7 @@ public class AudioModel : MonoBehaviour
                 Debug.Log("AudioModel.unpauseMusic failed");
             }
         }
+        _musicPaused = false;
     }
     /// <summary>
     /// Updates FX volume
@@ -1000,7 +1006,7 @@ public class AudioModel : MonoBehaviour
                 {
                     tempList.Add(clip);
                 }
-                else if (!clip.source.loop && !clip.source.isPlaying)
+                else if (!clip.source.loop && !clip.source.isPlaying && !_fxPaused)
                 {
                     tempList.Add(clip);
                 }
@@ -1011,7 +1017,7 @@ public class AudioModel : MonoBehaviour
                 {
                     tempList.Add(music);
                 }
-                else if (!music.source.loop && !music.source.isPlaying)
+                else if (!music.source.loop && !music.source.isPlaying && !_musicPaused)
                 {
                     tempList.Add(music);
                 }
@@ -1062,7 +1068,7 @@ public class AudioModel : MonoBehaviour
                 {
                     tempList.Add(clip);
                 }
-                else if (!clip.source.loop && !clip.source.isPlaying)
+                else if (!clip.source.loop && !clip.source.isPlaying && !_musicPaused)
                 {
                     tempList.Add(clip);
                 }
@@ -1182,7 +1188,13 @@ public class AudioModel : MonoBehaviour
     {
         for (int i = 0; i < _activeFadeIns.Count; i++)
         {
-            if (_activeFadeIns[i].type.ToLower() == "music")
+            // A one-shot destroyed at its clip's end before the fade finished is dropped.
+            if (!_activeFadeIns[i].source)
+            {
+                _activeFadeIns.RemoveAt(i);
+                --i;
+            }
+            else if (_activeFadeIns[i].type.ToLower() == "music")
             {
                 // Rises until it reaches the current saved volume for its type, then it is clamped
                 // and dropped from the list.
@@ -1296,12 +1308,16 @@ public class AudioModel : MonoBehaviour
                 // during the tail of a single pass.
                 if (_activeFadeOuts[i].source.time > _activeFadeOuts[i].fadeOutStartTime) {
                     _activeFadeOuts[i].source.volume -= _activeFadeOuts[i].fadeOutSpeed;
+                    // A loop never ends on its own, so once silent it is stopped and released.
+                    if (_activeFadeOuts[i].source.loop && _activeFadeOuts[i].source.volume <= 0f) {
+                        _activeFadeOuts[i].source.Stop();
+                        StopMusic(_activeFadeOuts[i].source);
+                    }
                 }
             }
         }
 
-        // Entries stay in the list until their source stops playing. A looping source faded to 0
-        // is still playing and is kept.
+        // Entries stay in the list until their source stops playing.
         for (int i = 0; i < _activeFadeOuts.Count; i++)
         {
             if (!_activeFadeOuts[i].source.isPlaying)

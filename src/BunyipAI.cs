@@ -36,7 +36,10 @@ public class BunyipAI : EnemyAI {
 	// Update is called once per frame
 	public override void Update () {
 		base.Update ();
-		// Forces full animation speed each frame after the base class handles pausing.
+		if (GameModel.Instance.isGamePaused) {
+			return;
+		}
+		// Forces full animation speed each frame while the game runs.
 		_animator.speed = 1f;
 
 		// AI

@@ -124,8 +124,8 @@ public class EnemyAI : MonoBehaviour {
 
 		// Mudar a velocidade caso o player esteja indo pra longe ou não.
 		float target = Vector3.Distance (transform.position, Player.transform.position);
-		// Beyond 20 units enemies run and closer in they walk; the equality checks mean a speed
-		// set by the slow is left unchanged.
+		// Beyond 20 units enemies run and closer in they walk; the equality checks leave a speed
+		// set by the slow unchanged until the slow ends.
 		if (_moveSpeed == _walkSpeed && target > 20f) {
 			_moveSpeed = _runSpeed;
 		}
@@ -137,6 +137,9 @@ public class EnemyAI : MonoBehaviour {
 			_slowCountdown -= Time.deltaTime;
 			// Slow lasts 0.5 s at a quarter of walk speed.
 			_moveSpeed = _walkSpeed * 0.25f;
+		} else if (_moveSpeed == _walkSpeed * 0.25f) {
+			// Once the slow is over, walk speed returns.
+			_moveSpeed = _walkSpeed;
 		}
 
 		if (target > _distanceAway) {

@@ -60,9 +60,9 @@ public class GameModel : MonoBehaviour
 		/// A second instance logs an error and leaves the first registered. It does not destroy
 		/// itself.
 		/// </summary>
-		public GameModel()
+		void Awake ()
 		{
-				if (_instance != null) {
+				if (_instance != null && _instance != this) {
 						Debug.LogError ("Cannot have two instances of singleton. Self destruction in 3...");
 						return;
 				}

@@ -163,7 +163,7 @@ public class JoystickControls : MonoBehaviour {
 					
 				// Release is handled even while paused, so a finger lifted during pause still
 				// frees its stick.
-				if (touch.phase == TouchPhase.Ended) {
+				if (touch.phase == TouchPhase.Ended || touch.phase == TouchPhase.Canceled) {
 					
 					if (touch.fingerId == _jsLeftID) {
 						_jsLeftID = -99;
@@ -226,7 +226,7 @@ public class JoystickControls : MonoBehaviour {
 							} else {
 								if(_posX < 0) { 
 									if(_posX < -26.13f){
-										_posX = -25.13f;
+										_posX = -26.13f;
 									}
 								}
 								if(_posX > 0) {
@@ -268,11 +268,11 @@ public class JoystickControls : MonoBehaviour {
 				#region Right Touch (Tank Rotation)
 					if (_jsRightID != -99) {
 						
-						// While the cooldown is positive, this return also ends the frame for
-						// every touch.
-						if(_touchCooldown > 0) {
+						// While the cooldown is positive, the right finger does not aim yet; the
+						// other touches are still read.
+						if(_touchCooldown > 0 && touch.fingerId == _jsRightID) {
 							_touchCooldown = _touchCooldown - Time.deltaTime;
-							return;
+							continue;
 						}
 						
 						if(touch.fingerId == _jsRightID) {

@@ -57,7 +57,7 @@ public class MillipedeAI : EnemyAI {
 					if (_bodyParts[x]) {
 						Animator animator = _bodyParts[x].GetComponent<Animator>();
 						if (animator) {
-							animator.speed = 0f;
+							animator.speed = 1f;
 						}
 					}
 				}

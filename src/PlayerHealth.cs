@@ -55,6 +55,7 @@ public class PlayerHealth : MonoBehaviour {
 		if(_currentHealth > _maxHealth) {
 			_currentHealth = _maxHealth;
 		}
+		GameModel.Instance.lowHealth = _currentHealth < (_maxHealth / 2);
 		// Visual update of player health bar
 		PlayerHBar.UpdateHealthBar((_currentHealth / _maxHealth) * 100.0f);
 	}
@@ -67,6 +68,7 @@ public class PlayerHealth : MonoBehaviour {
 		if(_currentHealth > _maxHealth) {
 			_currentHealth = _maxHealth;
 		}
+		GameModel.Instance.lowHealth = _currentHealth < (_maxHealth / 2);
 		// Visual update of player health bar
 		PlayerHBar.UpdateHealthBar((_currentHealth / _maxHealth) * 100.0f);
 	}
@@ -89,6 +91,7 @@ public class PlayerHealth : MonoBehaviour {
 	public void Reset() {
 		// From game over reset of player
 		_currentHealth = _maxHealth;
+		GameModel.Instance.lowHealth = false;
 		PlayerHBar.UpdateHealthBar((_currentHealth / _maxHealth) * 100.0f);
 		// remove any currently dropped pickups
 		PickupDropSystem.instance.RESET();

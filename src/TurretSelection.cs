@@ -24,6 +24,7 @@ public class TurretSelection : MonoBehaviour {
 	private bool _isMissle;
 	private bool _isRegen;
 	private int _turretBaseID = -1;
+	private Transform _pressedIcon;
 
 	// Use this for initialization
 	void Start () {
@@ -41,6 +42,7 @@ public class TurretSelection : MonoBehaviour {
 				// A base is already selected, so presses are read as menu choices; otherwise only
 				// a press on a base counts.
 				if(_turretBaseID != -1) {
+					_pressedIcon = hit.collider.gameObject.transform;
 					if(hit.collider.gameObject.transform.name == "TurretGravity") {
 						hit.collider.gameObject.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = HighlightRing;
 						_isGravity = true;
@@ -100,9 +102,9 @@ public class TurretSelection : MonoBehaviour {
 				if(hit.collider != null) {
 					if(_turretBaseID != -1) {
 						// The flag set on press is compared with the icon under the release, so
-						// dragging off the icon restores the ring and buys nothing.
+						// dragging off the icon restores the pressed icon's ring and buys nothing.
 						if(_isGravity == true) {
-							hit.collider.gameObject.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
+							_pressedIcon.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
 							if(hit.collider.gameObject.transform.name == "TurretGravity") {
 								// Menu and selection are cleared only on a successful check; a
 								// failed purchase leaves the menu open.
@@ -129,7 +131,7 @@ public class TurretSelection : MonoBehaviour {
 								}
 							}
 						} else if(_isGun) {
-							hit.collider.gameObject.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
+							_pressedIcon.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
 							if(hit.collider.gameObject.transform.name == "TurretGun") {
 								if(GameModel.Instance.CanMakeTurretGun()) {
 									Debug.Log("Gun: YES");
@@ -153,7 +155,7 @@ public class TurretSelection : MonoBehaviour {
 								}
 							}
 						} else if(_isMissle) {
-							hit.collider.gameObject.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
+							_pressedIcon.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
 							if(hit.collider.gameObject.transform.name == "TurretMissle") {
 								if(GameModel.Instance.CanMakeTurretMissle()) {
 									Debug.Log("Missle: YES");
@@ -177,7 +179,7 @@ public class TurretSelection : MonoBehaviour {
 								}
 							}
 						} else if(_isRegen) {
-							hit.collider.gameObject.transform.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
+							_pressedIcon.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
 							if(hit.collider.gameObject.transform.name == "TurretRegen") {
 								if(GameModel.Instance.CanMakeTurretRegen()) {
 									Debug.Log("Regen: YES");

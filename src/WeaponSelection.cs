@@ -38,6 +38,7 @@ public class WeaponSelection : MonoBehaviour {
 		if (Input.GetMouseButtonUp (0)) {
 			RaycastHit2D hit = Physics2D.Raycast (Camera.main.ScreenToWorldPoint (Input.mousePosition), Vector2.zero);
 			if (hit.collider != null) {
+				_equipped = GameModel.Instance.gunModel;
 				if (hit.collider.gameObject.transform.name == "Player") {
 					if (!_weaponSystem) _weaponSystem = hit.collider.gameObject.transform.GetComponent<WeaponSystem> ();
 
@@ -72,6 +73,8 @@ public class WeaponSelection : MonoBehaviour {
 						_weaponSystem.SetToDualPistol ();
 						UpdateUnlock ();
 						CloseMenu ();
+					} else {
+						AudioModel.Instance.PlayEffectByName ("UI_Error");
 					}
 				} else if (hit.collider.gameObject.transform.name == "shotgun") {
 					if (GameModel.Instance.isShotgunUnlocked) {
@@ -221,9 +224,8 @@ public class WeaponSelection : MonoBehaviour {
 					}
 				}
 
-				// Runs after every hit on a collider, not only on a purchase. A tap that fails for
-				// lack of volts still writes the current _equipped back, which is the value
-				// UpdateUnlock loaded when the menu opened.
+				// Runs after every hit on a collider, not only on a purchase. A tap that equips
+				// nothing writes back the gun model that _equipped was loaded with above.
 				GameModel.Instance.gunModel = _equipped;
 			} else if (_isMenuOpen) {
 				CloseMenu ();
@@ -263,10 +265,9 @@ public class WeaponSelection : MonoBehaviour {
 				// "hasAmmo" bool parameter.
 				p_lockState.gameObject.transform.parent.GetComponent<Animator>().SetBool("hasAmmo", true);
 			} else {
-				// This branch does not reset localScale. A pistol that was selected before keeps
-				// the 1.1 scale until it is locked again.
 				p_lockState.sprite = freestate;	
 				p_lockState.gameObject.transform.localPosition = new Vector3 (0, 0, -0.1f);
+				p_lockState.gameObject.transform.localScale = new Vector3 (1, 1, 1);
 				p_lockState.gameObject.transform.parent.GetComponent<Animator>().SetBool("hasAmmo", true);
 			}
 		} else {
@@ -294,6 +295,7 @@ public class WeaponSelection : MonoBehaviour {
 				}
 			} else {
 				s_lockState.gameObject.transform.localPosition = new Vector3 (0, 0, -0.1f);
+				s_lockState.gameObject.transform.localScale = new Vector3 (1, 1, 1);
 				if (GameModel.Instance.shotgunAmmo > 0) {
 					s_lockState.sprite = freestate;
 					s_lockState.gameObject.transform.parent.GetComponent<Animator>().SetBool("hasAmmo", true);
@@ -332,6 +334,7 @@ public class WeaponSelection : MonoBehaviour {
 				}
 			} else {
 				smg_lockState.gameObject.transform.localPosition = new Vector3 (0, 0, -0.1f);
+				smg_lockState.gameObject.transform.localScale = new Vector3 (1, 1, 1);
 				if (GameModel.Instance.smgAmmo > 0) {
 					smg_lockState.sprite = freestate;
 					smg_lockState.gameObject.transform.parent.GetComponent<Animator>().SetBool("hasAmmo", true);
@@ -365,6 +368,7 @@ public class WeaponSelection : MonoBehaviour {
 				}
 			} else {
 				r_lockState.gameObject.transform.localPosition = new Vector3 (0, 0, -0.1f);
+				r_lockState.gameObject.transform.localScale = new Vector3 (1, 1, 1);
 				if (GameModel.Instance.riffleAmmo > 0) {
 					r_lockState.sprite = freestate;
 					r_lockState.gameObject.transform.parent.GetComponent<Animator>().SetBool("hasAmmo", true);
@@ -399,6 +403,7 @@ public class WeaponSelection : MonoBehaviour {
 			} else {
 				
 				sn_lockState.gameObject.transform.localPosition = new Vector3 (0, 0, -0.1f);
+				sn_lockState.gameObject.transform.localScale = new Vector3 (1, 1, 1);
 				if (GameModel.Instance.sniperAmmo > 0) {
 					sn_lockState.sprite = freestate;
 					sn_lockState.gameObject.transform.parent.GetComponent<Animator>().SetBool("hasAmmo", true);

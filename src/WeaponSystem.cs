@@ -324,7 +324,7 @@ public class WeaponSystem : MonoBehaviour
 	// Check if weapon needs reload, play SFX and reset reload countdown if needed
 	private void CheckMag()
 	{
-		if (_currentMagazineSize == 0)
+		if (_currentMagazineSize <= 0)
 		{
 			if (GameModel.Instance.gunModel == 1)
 			{
@@ -439,7 +439,7 @@ public class WeaponSystem : MonoBehaviour
 		_magazine = 36;
 		_currentMagazineSize = _magazine;
 		_piercing = false;
-		_dualWeld = true;
+		_dualWeld = false;
 		
 		_animator.SetInteger("GunModel", GameModel.Instance.gunModel);
 		

@@ -78,7 +78,7 @@ public class splashScreen : MonoBehaviour {
 				yield return null;
 			}			
 			
-			if (r != null && color.a < .9f)
+			if (r != null && color.a < 1f)
 			{
 				color.a = 1f;
 				

@@ -243,6 +243,9 @@ public class Jobs {
 		Assert.Contains ("Gun: NO", Play.Log);
 		Assert.Equal (10, GameModel.Instance.volts);
 		Assert.Equal (pad.transform.position.x, shop.transform.position.x);
+		Play.Press (Play.Find ("TurretGravity").transform.position);
+		Play.Release (pad.transform.position);
+		Assert.Equal ("ring", Play.Find ("TurretGravity").transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite.name);
 
 		GameModel.Instance.volts = 30;
 		Play.Tap ("TurretGun");
@@ -291,7 +294,8 @@ public class Jobs {
 		Play.Wait (1.8f);
 		float y = slowed.transform.position.y;
 		Play.Wait (1f);
-		Assert.Equal (0.5f, y - slowed.transform.position.y, 1);
+		// Slowed to a quarter of walk speed for half of each second, at walk speed for the rest.
+		Assert.Equal (1.3f, y - slowed.transform.position.y, 1);
 		Play.Wait (10f);
 		foreach (string turret in new[] { "GunTurret", "MissileTurret", "GravityTurret", "RegenTurret", "GravityField", "RegenField" }) {
 			Assert.Empty (Play.All (turret + "(Clone)"));
@@ -359,6 +363,15 @@ public class Jobs {
 		Assert.Equal (3, bullets);
 		Assert.True (sludgeHeard && stingerHeard);
 		Assert.Equal (1, Play.Segments ("EmptyHealth"));
+
+		// The weapon menu pauses the game; closing it sets the segments going again.
+		Play.Tap ("Player");
+		Play.Wait (0.1f);
+		Animator segment = millipede.transform.Find ("Segment1").GetComponent<Animator> ();
+		Assert.Equal (0f, segment.speed);
+		Play.Tap ("Player");
+		Play.Wait (0.1f);
+		Assert.Equal (1f, segment.speed);
 	}
 
 	[Fact]
@@ -468,6 +481,11 @@ public class Jobs {
 		Play.Wait (3f);
 		Assert.True (bunyip.transform.position.y > -26f);
 		Assert.Equal (7, Play.Segments ("EmptyHealth"));
+		// The weapon menu pauses the game, and the boss with it.
+		Play.Tap ("Player");
+		Play.Wait (0.5f);
+		Assert.Equal (0f, bunyip.GetComponent<Animator> ().speed);
+		Play.Tap ("Player");
 
 		bunyip.ReduceHealth (1000f);
 		Play.Wait (1f);
@@ -497,8 +515,8 @@ public class Jobs {
 		Assert.Null (Play.Find ("DeathScreen"));
 		Assert.NotNull (Play.Find ("TitleScreen"));
 		Assert.True (Play.Playing ("Last_Stand_Title"));
-		Assert.Equal (new object[] { 0, 10, false, 10, 1 }, new object[] { GameModel.Instance.score, GameModel.Instance.volts,
-			GameModel.Instance.isDualPistolUnlocked, GameModel.Instance.GunCost, GameModel.Instance.WaveCount });
+		Assert.Equal (new object[] { 0, 10, false, 10, 1, 1 }, new object[] { GameModel.Instance.score, GameModel.Instance.volts,
+			GameModel.Instance.isDualPistolUnlocked, GameModel.Instance.GunCost, GameModel.Instance.WaveCount, GameModel.Instance.gunModel });
 		Play.Tap ("Play");
 		Play.Wait (0.05f);
 		Assert.Equal (1, GameModel.Instance.gunModel);

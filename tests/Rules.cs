@@ -115,14 +115,16 @@ public class Rules {
 		sounds.PlayMusic (sounds.GetTrackByName ("Theme"));
 		sounds.PlayLoop (sounds.GetEffectByName ("Hum"), "fx");
 		Play.Wait (0.5f);
+		sounds.PlayEffectByName ("Boom");
 		sounds.pauseMusic ();
 		sounds.pauseFX ();
 		Play.Wait (0.5f);
-		AudioSource music = Sources ("MUSIC: Theme")[0], hum = Sources ("FX: Hum")[0];
-		Assert.False (music.isPlaying || hum.isPlaying);
+		AudioSource music = Sources ("MUSIC: Theme")[0], hum = Sources ("FX: Hum")[0], boom = Sources ("FX: Boom")[0];
+		Assert.False (music.isPlaying || hum.isPlaying || boom.isPlaying);
 		Assert.Equal (0.5f, music.time, 2);
 		sounds.unpauseMusic ();
 		sounds.unpauseFX ();
+		Assert.True (boom.isPlaying);
 		Play.Wait (0.25f);
 		Assert.True (music.isPlaying && hum.isPlaying);
 		Assert.Equal (0.75f, music.time, 2);
@@ -139,6 +141,13 @@ public class Rules {
 		sounds.fxVolume = 0.9f;
 		Assert.Equal (0.9f, Sources ("FX: Hum")[0].volume);
 		Assert.Equal (new[] { 0.3f, 0.9f }, new[] { PlayerPrefs.GetFloat ("musicVolume"), PlayerPrefs.GetFloat ("fxVolume") });
+
+		// A new sound manager starts from the stored volumes.
+		Object.Destroy (sounds.gameObject);
+		Host.Frame (Play.Step);
+		sounds = AudioModel.Instance;
+		Host.Frame (Play.Step);
+		Assert.Equal (new[] { 0.3f, 0.9f }, new[] { sounds.musicVolume, sounds.fxVolume });
 	}
 
 	[Fact]
@@ -226,6 +235,16 @@ public class Rules {
 		Play.Wait (0.1f);
 		Assert.Equal (5, Bullets ());
 		Assert.Equal (23, GameModel.Instance.riffleAmmo);
+
+		// The single SMG fires from the left tip alone.
+		weapons.isFiring = false;
+		Play.Wait (0.5f);
+		int fired = Bullets ();
+		GameModel.Instance.smgAmmo = 36;
+		weapons.SetToSMG ();
+		weapons.isFiring = true;
+		Play.Wait (0.05f);
+		Assert.Equal (fired + 1, Bullets ());
 	}
 
 	[Fact]
@@ -243,6 +262,13 @@ public class Rules {
 		Assert.Equal (-3, GameModel.Instance.shotgunAmmo);
 		Assert.Equal (3, GameModel.Instance.gunModel);
 		Play.Wait (0.5f);
+		Assert.Equal (2, GameModel.Instance.gunModel);
+
+		// After a full magazine the reload takes the 5 spare rounds; two guns fire them down to -1,
+		// and the reload still comes.
+		GameModel.Instance.smgAmmo = 41;
+		weapons.SetToDualSMG ();
+		Play.Wait (19.5f);
 		Assert.Equal (2, GameModel.Instance.gunModel);
 	}
 
