@@ -215,7 +215,10 @@ public class TurretSelection : MonoBehaviour {
 							_turretBase = hit.collider.gameObject.GetComponent<TurretBase>();
 						}
 					}
-				} 
+				} else if(_isGravity || _isGun || _isMissle || _isRegen) {
+					// A release over empty space restores the pressed icon's ring as well.
+					_pressedIcon.GetChild(0).gameObject.transform.GetComponent<SpriteRenderer>().sprite = OrigRing;
+				}
 			}
 			
 			// Flags last for one press-release cycle only.

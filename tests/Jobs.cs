@@ -246,6 +246,9 @@ public class Jobs {
 		Play.Press (Play.Find ("TurretGravity").transform.position);
 		Play.Release (pad.transform.position);
 		Assert.Equal ("ring", Play.Find ("TurretGravity").transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite.name);
+		Play.Press (Play.Find ("TurretGravity").transform.position);
+		Play.Release (Play.Nowhere ());
+		Assert.Equal ("ring", Play.Find ("TurretGravity").transform.GetChild (0).GetComponent<SpriteRenderer> ().sprite.name);
 
 		GameModel.Instance.volts = 30;
 		Play.Tap ("TurretGun");
