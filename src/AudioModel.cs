@@ -396,7 +396,7 @@ public class AudioModel : MonoBehaviour
         GameObject soundGameObject = new GameObject(type.ToUpper() + ": " + clip.name);
         soundGameObject.transform.position = soundOrigin;
 
-        AudioSource aSource = soundGameObject.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource = soundGameObject.AddComponent<AudioSource>();
 
         // A type other than "music" or "fx" still plays, at the AudioSource default volume, but it
         // is not tracked in either list.
@@ -437,7 +437,7 @@ public class AudioModel : MonoBehaviour
         GameObject soundGameObject = new GameObject(type.ToUpper() + ": " + clip.name);
         soundGameObject.transform.position = soundOrigin;
 
-        AudioSource aSource = soundGameObject.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource = soundGameObject.AddComponent<AudioSource>();
 
         if (type.ToLower() == "music")
         {
@@ -525,7 +525,7 @@ public class AudioModel : MonoBehaviour
         GameObject soundGameObject = new GameObject(type.ToUpper() + ": " + loop.name);
         soundGameObject.transform.position = soundOrigin;
 
-        AudioSource aSource = soundGameObject.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource = soundGameObject.AddComponent<AudioSource>();
 
         if (type.ToLower() == "music")
         {
@@ -563,7 +563,7 @@ public class AudioModel : MonoBehaviour
         GameObject soundGameObject = new GameObject(type.ToUpper() + ": " + loop.name);
         soundGameObject.transform.position = soundOrigin;
 
-        AudioSource aSource = soundGameObject.AddComponent<AudioSource>() as AudioSource;
+        AudioSource aSource = soundGameObject.AddComponent<AudioSource>();
 
         if (type.ToLower() == "music")
         {

@@ -33,7 +33,7 @@ public class Bullet : MonoBehaviour {
 		if (coll.transform.tag == "Enemy") {
 			// This is THE ONLY corpus que havia no jogo. Black Magic!
 			// Por algum motivo, o limite de range era menor caso atirasse no corpus.
-			if (((GameObject)coll.gameObject).name == "Antlion") {
+			if (coll.gameObject.name == "Antlion") {
 				// Shots at the Antlion count only within 6.5 units of the player; farther away,
 				// collision with that Antlion is switched off for this bullet.
 				if (Vector3.Distance (coll.transform.position, GameObject.Find ("Player").transform.position) > 6.5f) {
@@ -42,7 +42,7 @@ public class Bullet : MonoBehaviour {
 				}
 			}
 
-			if (((GameObject)this.gameObject).name == "missile(Clone)") {
+			if (this.gameObject.name == "missile(Clone)") {
 				AudioModel.Instance.PlayEffectByName ("Missle_Impact");
 			}
 			coll.transform.GetComponent<EnemyAI> ().ReduceHealth (_damage);

@@ -58,7 +58,7 @@ public class TurretSelection : MonoBehaviour {
 					} else {
 						// Any other hit closes the menu and the base doors.
 						gameObject.transform.position = new Vector3(-100, 0, 10);
-						_turretBase.GetComponent<TurretBase>().CloseDoors();
+						_turretBase.CloseDoors();
 						
 						// A press on a different object still arms _isTouched, so releasing on
 						// another base reopens the menu there in the same click.
@@ -84,7 +84,7 @@ public class TurretSelection : MonoBehaviour {
 				// Unity's null check; a press on empty space always closes the menu, even with no
 				// base selected.
 				if(_turretBase)
-					_turretBase.GetComponent<TurretBase>().CloseDoors();
+					_turretBase.CloseDoors();
 
 				gameObject.transform.position = new Vector3(-100, 0, 10);
 				

@@ -37,7 +37,7 @@ public class WeaponSystem : MonoBehaviour
 	/// </summary>
 	void Start() {
 		_bullets = new List<GameObject> ();
-		_animator = (Animator)this.gameObject.transform.GetComponent<Animator> ();
+		_animator = this.gameObject.transform.GetComponent<Animator> ();
 
 		SetToPistol ();
 
