@@ -6,18 +6,14 @@ using UnityEngine;
 public class CameraAdjust2 : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
-		float target16By9 = 1.7777778f;
 		float target16by10 = 1.6f;
 		
 		/* determine the game window's current target aspect ratio */
 		float windowaspect = (float)Screen.width / (float)Screen.height;
 		
 		/* current viewport height should be scaled by this amount */
-		float scale16by9 = windowaspect / target16By9;
 		float scale16by10 = windowaspect / target16by10;
 		
-		Camera cam = GetComponent<Camera>();
-
         if (scale16by10 < 1.0f) {
         	// is 16x10
         	GameModel.Instance.is16x10 = true;

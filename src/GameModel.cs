@@ -319,10 +319,9 @@ public class GameModel : MonoBehaviour
 		/// </summary>
 		public bool is16x10 {
 				get { 
-						float true_width = 1.7777778f;
-						float cur_width = (float)Screen.width / (float)Screen.height; 
-						float bob = cur_width / true_width;
-						if (bob < 1) {
+						float targetaspect = 1.7777778f;
+						float windowaspect = (float)Screen.width / (float)Screen.height; 
+						if (windowaspect / targetaspect < 1) {
 								_is16x10 = true; 
 						} else {
 								_is16x10 = false;

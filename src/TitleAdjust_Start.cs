@@ -8,8 +8,7 @@ public class TitleAdjust_Start : MonoBehaviour {
 	void Start () {
 		float targetaspect = 16.0f/9.0f;
 		float windowaspect = (float)Screen.width/ (float)Screen.height;
-		float tmp = windowaspect / targetaspect;
-		if (tmp < 1.0f) {
+		if (windowaspect / targetaspect < 1.0f) {
 			this.gameObject.transform.localScale = new Vector3(0.95f, 1f, 1f);
 		}
         StartCoroutine(LoadGame());
