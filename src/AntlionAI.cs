@@ -22,10 +22,9 @@ public class AntlionAI : EnemyAI {
 		if (GameModel.Instance.isGamePaused) {
 			return;
 		}
-		float target;
-		target = Vector3.Distance (transform.position, Player.transform.position);
+		float distance = Vector3.Distance (transform.position, Player.transform.position);
 
-		if (target > _distanceAway) {
+		if (distance > _distanceAway) {
 			// Idle spin of 1.1 degrees per frame, so its speed depends on frame rate.
 			transform.Rotate (Vector3.forward * -1.1f);
 		} else {

@@ -68,8 +68,8 @@ public class BunyipAI : EnemyAI {
 				// Rotating.
 				transform.rotation = Quaternion.AngleAxis (angle, Vector3.forward);
 
-				float target = Vector3.Distance (transform.position, Player.transform.position);
-				if (target < _distanceAway) {
+				float distance = Vector3.Distance (transform.position, Player.transform.position);
+				if (distance < _distanceAway) {
 					if (_animator.GetBool ("isMoving")) {
 						_animator.SetBool ("isMoving", false);
 					}

@@ -116,20 +116,20 @@ public class EnemyAI : MonoBehaviour {
 		// Movement.
 
 		// Calculate the Z rotation to face player on the Z angle
-		Vector3 targg = Player.transform.position - transform.position;
-		float angl =  Mathf.Atan2(targg.y, targg.x)* Mathf.Rad2Deg;
+		Vector3 toPlayer = Player.transform.position - transform.position;
+		float angleToPlayer =  Mathf.Atan2(toPlayer.y, toPlayer.x)* Mathf.Rad2Deg;
 
 		// Rotating.
-		transform.rotation = Quaternion.AngleAxis (angl, Vector3.forward);
+		transform.rotation = Quaternion.AngleAxis (angleToPlayer, Vector3.forward);
 
 		// Mudar a velocidade caso o player esteja indo pra longe ou não.
-		float target = Vector3.Distance (transform.position, Player.transform.position);
+		float distance = Vector3.Distance (transform.position, Player.transform.position);
 		// Beyond 20 units enemies run and closer in they walk; the equality checks leave a speed
 		// set by the slow unchanged until the slow ends.
-		if (_moveSpeed == _walkSpeed && target > 20f) {
+		if (_moveSpeed == _walkSpeed && distance > 20f) {
 			_moveSpeed = _runSpeed;
 		}
-		if (_moveSpeed == _runSpeed && target < 20f) {
+		if (_moveSpeed == _runSpeed && distance < 20f) {
 			_moveSpeed = _walkSpeed;
 		}
 
@@ -142,13 +142,13 @@ public class EnemyAI : MonoBehaviour {
 			_moveSpeed = _walkSpeed;
 		}
 
-		if (target > _distanceAway) {
+		if (distance > _distanceAway) {
 			_moveToward = Vector3.MoveTowards (transform.position, Player.transform.position, _moveSpeed * Time.deltaTime);
 			_moveToward.z = -1f;
 			transform.position = _moveToward;
 
 			// Varios inimigos fogem e dão ataques no caminho. No longe, são inofensivos.
-			if (EnemyName.Equals ("BristleBee") && target > _distanceAway * 2f) {
+			if (EnemyName.Equals ("BristleBee") && distance > _distanceAway * 2f) {
 				Attack ();
 			}
 		} else {
