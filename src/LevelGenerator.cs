@@ -91,9 +91,9 @@ public class LevelGenerator : MonoBehaviour {
 			Vector3 tur_position = new Vector3(0f,0f,-.1f);
 			
 			bool isReady = false;
-			int xx = 0;
+			int attempts = 0;
 			while(isReady == false) {
-				xx++;
+				attempts++;
 				isReady = true;
 				tur_position.x = Random.Range(-_turretRange, _turretRange);
 				tur_position.y = Random.Range(-_turretRange, _turretRange);
@@ -119,7 +119,7 @@ public class LevelGenerator : MonoBehaviour {
 				
 				// After 250 attempts the last candidate is used even if it breaks the spacing
 				// rules.
-				if(xx > 250) {
+				if(attempts > 250) {
 					Debug.Log ("BREAK"); //was getting caught in while loop causeing huge performace issues, this stopped it
 					break;
 				}

@@ -20,11 +20,11 @@ public class PlayerHealthBar : MonoBehaviour {
         for (int i = 0; i < healthBarSprites.Length; i++) {
             healthBarCoroutines[i] = null;
             healthBarSprites[i].sprite = FullHealth;
-            Renderer tmp = healthBarSprites[i].GetComponent<Renderer>();
-            Color tmpC = tmp.material.color;
+            Renderer r = healthBarSprites[i].GetComponent<Renderer>();
+            Color color = r.material.color;
             // Bars start invisible until the first health change.
-            tmpC.a = 0.0f; // change alpha
-            tmp.material.color = tmpC;
+            color.a = 0.0f; // change alpha
+            r.material.color = color;
         }
 	}
 
@@ -37,10 +37,10 @@ public class PlayerHealthBar : MonoBehaviour {
 	public void UpdateHealthBar (float healthPercent) {
         // Do unique Coroutine stuff and logic
         for (int i = 0; i < healthBarSprites.Length; i++) {
-            Renderer tmp = healthBarSprites[i].GetComponent<Renderer>();
-            Color tmpC = tmp.material.color;
-            tmpC.a = 1.0f; // change alpha
-            tmp.material.color = tmpC;
+            Renderer r = healthBarSprites[i].GetComponent<Renderer>();
+            Color color = r.material.color;
+            color.a = 1.0f; // change alpha
+            r.material.color = color;
 
             // Stop the previous fade so a new hit restarts the three-second visible window.
             if (healthBarCoroutines[i] != null) {
@@ -85,18 +85,18 @@ public class PlayerHealthBar : MonoBehaviour {
     IEnumerator WaitForSecondsThenFadeOutGameObject(float time, SpriteRenderer x) {
         yield return new WaitForSeconds(time);
 
-        Renderer tmp = x.GetComponent<Renderer>();
-        if (tmp != null) {
-            Color tmpC = tmp.material.color;
+        Renderer r = x.GetComponent<Renderer>();
+        if (r != null) {
+            Color color = r.material.color;
             // Alpha drops 0.02 per frame, so a full fade takes about 50 frames regardless of frame
             // time.
-            while (tmp != null && tmpC.a > 0.0f) {
-                tmpC.a -= .02f;
-                tmp.material.color = tmpC;
+            while (r != null && color.a > 0.0f) {
+                color.a -= .02f;
+                r.material.color = color;
                 yield return null; // wait one frame
             }
-            tmpC.a = 0.0f; // change alpha
-            tmp.material.color = tmpC;
+            color.a = 0.0f; // change alpha
+            r.material.color = color;
         }
     }
 }

@@ -7,8 +7,8 @@ using UnityEngine;
 public class TurretGravity : MonoBehaviour {
     public GameObject Field;
 
-    private float _regenCooldownTimer;
-    private float _regenCooldown = 1.0f;
+    private float _slowCooldownTimer;
+    private float _slowCooldown = 1.0f;
     private Collider2D[] _hitColliders;
     private float _distroyTimer = 15.0f; // 15 seconds
 
@@ -22,10 +22,10 @@ public class TurretGravity : MonoBehaviour {
         if (GameModel.Instance.isGamePaused) {
             return;
         }
-        if (_regenCooldownTimer > 0) {
-            _regenCooldownTimer -= Time.deltaTime;
+        if (_slowCooldownTimer > 0) {
+            _slowCooldownTimer -= Time.deltaTime;
         } else {
-            _regenCooldownTimer = _regenCooldown;
+            _slowCooldownTimer = _slowCooldown;
             // The mask includes Player, but only objects tagged Enemy are slowed; each must carry
             // EnemyAI.
             _hitColliders = Physics2D.OverlapCircleAll(gameObject.transform.position, 5.0f, 1 << LayerMask.NameToLayer("Enemy") | 1 << LayerMask.NameToLayer("Player"));
