@@ -286,11 +286,11 @@ public class JoystickControls : MonoBehaviour {
 								JoystickRight.transform.localPosition = ((_jsRightCurrentPosition - _jsRightStartGO.transform.localPosition).normalized * (_joystickRadius/ 1.8f) ) + _jsRightStartGO.transform.localPosition;
 							}
 							
-							Vector3 _temp = JoystickRight.transform.localPosition - _jsRightCurrentPosition;
-							_temp.Normalize();
+							Vector3 _aimDirection = JoystickRight.transform.localPosition - _jsRightCurrentPosition;
+							_aimDirection.Normalize();
 							// Aim points from the finger back toward the knob. The -90 makes a
 							// zero angle face +y.
-							float _angle = Mathf.Atan2(_temp.y,_temp.x) * 57.29578f; //Converts Radians[Unity Uses] To Degrees(standard that we use)
+							float _angle = Mathf.Atan2(_aimDirection.y,_aimDirection.x) * Mathf.Rad2Deg; //Converts Radians[Unity Uses] To Degrees(standard that we use)
 							Player.transform.rotation = Quaternion.Euler(0,0, _angle-90);
 						}
 						
